@@ -1,0 +1,22 @@
+using System.Windows;
+using System.Windows.Input;
+
+namespace BelriVex
+{
+    public partial class CenterMarkerWindow : Window
+    {
+        public CenterMarkerWindow()
+        {
+            InitializeComponent();
+            DataContext = this;
+        }
+
+        /// <summary>
+        /// Any key closes the window.
+        /// </summary>
+        private void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            Close();
+        }
+    }
+}
