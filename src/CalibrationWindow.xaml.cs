@@ -41,6 +41,7 @@ namespace BelriVex
             this.DataContext = this;
 
             SetCameraType(cameraType);
+            guideText.Text = string.Format(Properties.Resources.CalibrationGuide, CameraName);
         }
         
         public double AuroraLeft
@@ -105,11 +106,11 @@ namespace BelriVex
                 case CameraType.AURORA:
                     // Physical widths are in metres.
                     _physicalCameraWidth = 0.146d; //14.6cm
-                    _camType = "Aurora";
+                    CameraName = "Aurora";
                     break;
                 case CameraType.AIX:
                     _physicalCameraWidth = 0.269d; //26.9cm
-                    _camType = "AI-X";
+                    CameraName = "AI-X";
                     break;
                 default:
                     throw new System.InvalidOperationException("Eye tracker type not supported");

@@ -9,6 +9,7 @@ namespace BelriVex
         {
             InitializeComponent();
             DataContext = this;
+            mountingText.Text = Properties.Resources.MountingGuide;
         }
 
         /// <summary>

@@ -15,7 +15,9 @@ namespace BelriVex
         {
             // DataContext must be a PhoneSetupViewModel, or this cast throws InvalidCastException.
             PhoneSetupViewModel phoneSetupViewModel = (PhoneSetupViewModel)DataContext;
-            phoneSetupViewModel.SaveCalibratedWorldModel();            
+            phoneSetupViewModel.SaveCalibratedWorldModel();
+            ApplicationViewModel mainViewModel = (ApplicationViewModel)Window.GetWindow(this).DataContext;
+            mainViewModel.SaveSetupViewModelCommand.Execute(null);
         }
     }
 }

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace BelriVex
+{
+    public partial class App : Application
+    {
+    }
+}

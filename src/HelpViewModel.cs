@@ -1,0 +1,9 @@
+namespace BelriVex
+{
+    /// <summary>
+    /// View model of the help page, which only shows text.
+    /// </summary>
+    public class HelpViewModel
+    {
+    }
+}
