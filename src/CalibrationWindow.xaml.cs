@@ -143,8 +143,8 @@ namespace BelriVex
             if(_isDown)
             {
                 if (!_isDragging &&
-                    ((Math.Abs(e.GetPosition(MainCanvas).X - _startPoint.X) > SystemParameters.MinimumHorizontalDragDistance) ||
-                    (Math.Abs(e.GetPosition(MainCanvas).Y - _startPoint.Y) > SystemParameters.MinimumVerticalDragDistance)))
+                    ((Math.Abs(e.GetPosition(parentGrid).X - _startPoint.X) > SystemParameters.MinimumHorizontalDragDistance) ||
+                    (Math.Abs(e.GetPosition(parentGrid).Y - _startPoint.Y) > SystemParameters.MinimumVerticalDragDistance)))
                     DragStarted();
             
                 if (_isDragging)
