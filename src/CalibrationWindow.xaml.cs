@@ -27,7 +27,7 @@ namespace BelriVex
         public CalibrationResult? Result { get { return _result; } }
 
         private double _physicalCameraWidth;
-        private string _camType;
+        private string _cameraName;
         
         /// <summary>
         /// Throws InvalidOperationException for any camera type other than AURORA and AIX.
@@ -72,12 +72,12 @@ namespace BelriVex
 
         public string CameraName
         {
-            get => _camType;
+            get => _cameraName;
             set
             {
-                if(_camType != value)
+                if(_cameraName != value)
                 {
-                    _camType = value;
+                    _cameraName = value;
                     NotifyPropertyChanged(nameof(CameraName));
                 }
             }
@@ -113,7 +113,7 @@ namespace BelriVex
                     CameraName = "AI-X";
                     break;
                 default:
-                    throw new System.InvalidOperationException("Eye tracker type not supported");
+                    throw new InvalidOperationException("Eye tracker type not supported");
             }
         }
         
@@ -125,8 +125,7 @@ namespace BelriVex
             {
                 _isDown = true;
                 _uiElement = e.Source as UIElement;
-                var parent = VisualTreeHelper.GetParent(_uiElement);
-                parentGrid = (Grid)parent;
+                parentGrid = (Grid)VisualTreeHelper.GetParent(_uiElement);
 
                 // The start point is relative to the grabbed marker, so it holds the grab offset
                 // inside the marker.
@@ -173,18 +172,18 @@ namespace BelriVex
             // Canvas X minus the grab offset is the marker's new Canvas.Left. Positions at or
             // below 0, or past the window width minus the marker width, are dropped. In that case
             // the marker stays where it last was.
-            double moveDistanceX = (point.X - _startPoint.X);
-            if(moveDistanceX > 0 && moveDistanceX < (this.ActualWidth - parentGrid.ActualWidth))
+            double markerLeft = point.X - _startPoint.X;
+            if(markerLeft > 0 && markerLeft < (this.ActualWidth - parentGrid.ActualWidth))
             {
                 // The marker is told apart by its x:Name in XAML, so renaming a grid changes which
                 // property is moved.
                 if(parentGrid.Name == "leftGrid")
                 {
-                    this.AuroraLeft = moveDistanceX;
+                    this.AuroraLeft = markerLeft;
                 }
                 else
                 {
-                    this.AuroraRight = moveDistanceX;
+                    this.AuroraRight = markerLeft;
                 }
             }
         }
@@ -213,7 +212,7 @@ namespace BelriVex
                     // The width is in DIPs, taken between the two left edges. Both markers are the
                     // same width, so this equals the distance between their centres. Escape closes
                     // the window with Result left null.
-                    _result = new CalibrationResult(_camType, _physicalCameraWidth, this.ActualWidth, this.ActualHeight, Math.Abs(this.AuroraRight - this.AuroraLeft), dpiScale);
+                    _result = new CalibrationResult(_cameraName, _physicalCameraWidth, this.ActualWidth, this.ActualHeight, Math.Abs(this.AuroraRight - this.AuroraLeft), dpiScale);
 
                     this.Close();
                     break;
