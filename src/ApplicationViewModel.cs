@@ -17,11 +17,6 @@ namespace BelriVex
     /// </summary>
     public class NavItem
     {
-        public NavItem()
-        {
-
-        }
-
         public string Name { get; set; }
         public string Icon { get; set; }
         public bool ShowInNavigationPane { get; set; }
@@ -60,7 +55,7 @@ namespace BelriVex
             _calibratedWorldModel = new WorldModel();
             // CurrentDispatcher belongs to the constructing thread, so this must be built on the
             // UI thread to hand over the UI dispatcher.
-            _advancedSettingsViewModel = new AdvancedSettingsViewModel(System.Windows.Threading.Dispatcher.CurrentDispatcher);
+            _advancedSettingsViewModel = new AdvancedSettingsViewModel(Dispatcher.CurrentDispatcher);
             _helpViewModel = new HelpViewModel();
 
             _homeViewModel = new HomeViewModel(_worldModelManager, _calibratedWorldModel);
@@ -194,7 +189,7 @@ namespace BelriVex
         }
 
         /// <summary>
-        /// Reads the entry assembly's file version on every get.
+        /// Reads the entry assembly's product version on every get.
         /// </summary>
         public string Version => FileVersionInfo.GetVersionInfo(Assembly.GetEntryAssembly().Location).ProductVersion;
 
@@ -263,7 +258,7 @@ namespace BelriVex
                 e.Cancel = true;
 
             // Settings are saved even when closing was cancelled above.
-            Properties.Settings.Default.Save();
+            Settings.Default.Save();
 
             // Receives the same event args, so it sees the Cancel value set above.
             _advancedSettingsViewModel.OnClosing(sender, e);
@@ -388,7 +383,7 @@ namespace BelriVex
             // this from firing. The back button is disabled only while the state is Upgrading.
             if(sender is AdvancedSettingsViewModel && e.PropertyName == "FirmwareUpgradeState")
             {
-                backButtonEnabled = !(_advancedSettingsViewModel.FirmwareUpgradeState == FirmwareUpgradeStatus.Upgrading);
+                backButtonEnabled = _advancedSettingsViewModel.FirmwareUpgradeState != FirmwareUpgradeStatus.Upgrading;
             }
         }
         #endregion    
