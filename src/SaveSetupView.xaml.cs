@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using System.Net.NetworkInformation;
 using BelriVex.Properties;
 
 namespace BelriVex
@@ -34,7 +33,7 @@ namespace BelriVex
             SaveSetupViewModel saveSetupViewModel = (SaveSetupViewModel)this.DataContext;
             // Home is shown only when saving returns true. Otherwise the page stays as it is, with
             // the typed name. The text is passed exactly as typed.
-            if (await saveSetupViewModel.SaveWorldModel(SetupNameTextBox.Text) == true)
+            if (await saveSetupViewModel.SaveWorldModel(SetupNameTextBox.Text))
             {
                 ApplicationViewModel mainViewModel = (ApplicationViewModel)Window.GetWindow(this).DataContext;
                 mainViewModel.HomeViewModelCommand.Execute(null);
